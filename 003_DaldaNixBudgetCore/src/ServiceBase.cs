@@ -1,0 +1,19 @@
+namespace DaldaNix.Budget.Core
+{
+    /// <summary>
+    /// Base class for the services; it supplies the one auth code that every repository is built
+    /// with.
+    /// </summary>
+    public abstract class ServiceBase
+    {
+        private string _authCode = "YOUR-DATA-AUTH-CODE";
+        /// <summary>
+        /// Read-only and shared by every derived service.
+        /// </summary>
+        protected string DataAuthCode
+        {
+            get { return _authCode; }
+        }
+
+    }
+}
