@@ -46,6 +46,7 @@ namespace DaldaNix.Budget.App.Forms
 			this.gvPwdVault.Size = new System.Drawing.Size(592, 379);
 			this.gvPwdVault.TabIndex = 0;
 			this.gvPwdVault.RowLeave += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgPwdVault_RowLeave);
+			this.gvPwdVault.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgPwdVault_CellValueChanged);
 			this.gvPwdVault.SelectionChanged += new System.EventHandler(this.dgPwdVault_SelectionChanged);
 			// 
 			// PasswordVaultId

@@ -10,6 +10,11 @@ namespace DaldaNix.Budget.App.Forms
     public partial class frmPasswordVault : Form
     {
         private PasswordVaultService _svc;
+        /// <summary>
+        /// Set when a cell's value changes, because Mono's IsCurrentRowDirty only reports the
+        /// current cell, whose edit is already committed when RowLeave runs.
+        /// </summary>
+        private bool _rowDirty;
 
         public frmPasswordVault()
         {
@@ -41,6 +46,7 @@ namespace DaldaNix.Budget.App.Forms
             {
                 MessageBox.Show(ex.Message);
             }
+            _rowDirty = false;
             Cursor.Current = Cursors.Default;
         }
 
@@ -58,7 +64,7 @@ namespace DaldaNix.Budget.App.Forms
 
             try
             {
-                if (dtgrd.IsCurrentRowDirty == true)
+                if (dtgrd.IsCurrentRowDirty == true || _rowDirty)
                 {
                     // Commits the pending cell edit so the values read below include what was just
                     // typed in the current cell.
@@ -97,6 +103,12 @@ namespace DaldaNix.Budget.App.Forms
             catch (Exception)
             {
             } 
+            _rowDirty = false;
+        }
+
+        private void dgPwdVault_CellValueChanged(object sender, DataGridViewCellEventArgs e)
+        {
+            _rowDirty = true;
         }
 
         private void btnDelete_Click(object sender, EventArgs e)

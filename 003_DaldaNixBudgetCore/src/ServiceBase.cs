@@ -6,7 +6,7 @@ namespace DaldaNix.Budget.Core
     /// </summary>
     public abstract class ServiceBase
     {
-        private string _authCode = "YOUR-DATA-AUTH-CODE";
+        private string _authCode = "RZXB-4532-PS3";
         /// <summary>
         /// Read-only and shared by every derived service.
         /// </summary>

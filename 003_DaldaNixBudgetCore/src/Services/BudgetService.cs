@@ -6,7 +6,7 @@ using System.Data;
 using DaldaNix.Budget.Common;
 using DaldaNix.Budget.Data.DAL;
 using DaldaNix.Budget.Common.Details;
-using DaldaNix.Budget.Common.Enums;
+using static DaldaNix.Budget.Common.Enums;
 
 namespace DaldaNix.Budget.Core.Services
 {

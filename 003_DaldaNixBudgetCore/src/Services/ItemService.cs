@@ -4,7 +4,7 @@ using System.Linq;
 using DaldaNix.Budget.Common;
 using DaldaNix.Budget.Data.DAL;
 using DaldaNix.Budget.Common.Details;
-using DaldaNix.Budget.Common.Enums;
+using static DaldaNix.Budget.Common.Enums;
 
 namespace DaldaNix.Budget.Core.Services
 {

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Data;
 using System.Data.OleDb;
 using DaldaNix.Budget.Common;
-using DaldaNix.Budget.Common.Enums;
+using static DaldaNix.Budget.Common.Enums;
 using DaldaNix.Budget.Data.Utilities;
 using System.Diagnostics;
 
@@ -160,9 +160,9 @@ namespace DaldaNix.Budget.Data.DAL
 			string query = string.Empty;
 			DataTableReader reader = null;
 
-			// A null budget type takes this branch, so Debt and Other rows are returned together,
-			// named from the Item table.
-			if (budgetType == BudgetTypes.Debt || budgetType == BudgetTypes.Other || budgetType == null)
+			// A null budget type takes this branch, so Purchases and Deposit rows are returned
+			// together, named from the Item table.
+			if (budgetType == BudgetTypes.Purchases || budgetType == BudgetTypes.Deposit || budgetType == null)
 			{
 				query = string.Format("SELECT " +
 										"bm.BudgetMasterId, " +
