@@ -25,16 +25,13 @@ namespace DaldaNix.Budget.Core.Services
         /// <param name="accountId">The PK of the account</param>
         public BudgetMonthResults GetBudgetMonthlyView(int year, int month, int accountId)
         {
-            // Builds only the header fields of the view; no data is read here.
             BudgetMonthResults tmpResults = new BudgetMonthResults();
 
             tmpResults.Year = year;
             tmpResults.Month = month;
             tmpResults.AccountId = accountId;
-            // Both lists are always left null, so callers must check for null before they
-            // enumerate them.
-            tmpResults.BudgetBillList = null;
-            tmpResults.BudgetPurchaseList = null;
+            tmpResults.BudgetBillList = GetTransactionList(year, month, accountId, BudgetTypes.Bills);
+            tmpResults.BudgetPurchaseList = GetTransactionList(year, month, accountId, BudgetTypes.Purchases);
             return tmpResults;
         }
 

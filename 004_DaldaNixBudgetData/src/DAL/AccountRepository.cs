@@ -72,7 +72,7 @@ namespace DaldaNix.Budget.Data.DAL
 			}
 			catch (Exception ex)
 			{
-				Logging.LogError(101, ex.Message.Substring(0, 254), ex.StackTrace.Substring(0, 254));
+				Logging.LogError(101, Truncate(ex.Message, 254), Truncate(ex.StackTrace, 254));
 				return null;
 			}
 
@@ -112,7 +112,7 @@ namespace DaldaNix.Budget.Data.DAL
 			}
 			catch (Exception ex)
 			{
-				Logging.LogError(101, ex.Message.Substring(0, 254), ex.StackTrace.Substring(0, 254));
+				Logging.LogError(101, Truncate(ex.Message, 254), Truncate(ex.StackTrace, 254));
 				return null;
 			}
 
@@ -150,7 +150,7 @@ namespace DaldaNix.Budget.Data.DAL
 			}
 			catch (Exception ex)
 			{
-				Logging.LogError(101, ex.Message.Substring(0, 254), ex.StackTrace.Substring(0, 254));
+				Logging.LogError(101, Truncate(ex.Message, 254), Truncate(ex.StackTrace, 254));
 				return null;
 			}
 
@@ -193,7 +193,7 @@ namespace DaldaNix.Budget.Data.DAL
 			}
 			catch (Exception ex)
 			{
-				Logging.LogError(101, ex.Message.Substring(0, 254), ex.StackTrace.Substring(0, 254));
+				Logging.LogError(101, Truncate(ex.Message, 254), Truncate(ex.StackTrace, 254));
 				return -1;
 			}
 
@@ -222,7 +222,7 @@ namespace DaldaNix.Budget.Data.DAL
 			}
 			catch (Exception ex)
 			{
-				Logging.LogError(101, ex.Message.Substring(0, 254), ex.StackTrace.Substring(0, 254));
+				Logging.LogError(101, Truncate(ex.Message, 254), Truncate(ex.StackTrace, 254));
 				return 0.00M;
 			}
 
@@ -304,7 +304,7 @@ namespace DaldaNix.Budget.Data.DAL
 			}
 			catch (Exception ex)
 			{
-				Logging.LogError(101, ex.Message.Substring(0, 254), ex.StackTrace.Substring(0, 254));
+				Logging.LogError(101, Truncate(ex.Message, 254), Truncate(ex.StackTrace, 254));
 				// Only the refusal is thrown again so the caller can report it; every other
 				// failure returns false.
 				if (ex.Message.Contains("Unable to delete account"))

@@ -87,9 +87,7 @@ namespace DaldaNix.Budget.Data.DAL
 			}
 			catch (Exception ex)
 			{
-				// Substring(0, 254) throws when the message or trace is shorter than 254
-				// characters, so this log call can itself fail inside the catch.
-				Logging.LogError(101, ex.Message.Substring(0, 254), ex.StackTrace.Substring(0, 254));
+				Logging.LogError(101, Truncate(ex.Message, 254), Truncate(ex.StackTrace, 254));
 				return null;
 			}
 
@@ -140,7 +138,7 @@ namespace DaldaNix.Budget.Data.DAL
 			catch (Exception ex)
 			{
 				// A failure returns null, not an empty list, so callers have to check for null.
-				Logging.LogError(101, ex.Message.Substring(0, 254), ex.StackTrace.Substring(0, 254));
+				Logging.LogError(101, Truncate(ex.Message, 254), Truncate(ex.StackTrace, 254));
 				return null;
 			}
 
@@ -300,7 +298,7 @@ namespace DaldaNix.Budget.Data.DAL
 			}
 			catch (Exception ex)
 			{
-				Logging.LogError(101, ex.Message.Substring(0, 254), ex.StackTrace.Substring(0, 254));
+				Logging.LogError(101, Truncate(ex.Message, 254), Truncate(ex.StackTrace, 254));
 				return null;
 			}
 
@@ -349,7 +347,7 @@ namespace DaldaNix.Budget.Data.DAL
 			}
 			catch (Exception ex)
 			{
-				Logging.LogError(101, ex.Message.Substring(0, 254), ex.StackTrace.Substring(0, 254));
+				Logging.LogError(101, Truncate(ex.Message, 254), Truncate(ex.StackTrace, 254));
 				return null;
 			}
 
@@ -400,7 +398,7 @@ namespace DaldaNix.Budget.Data.DAL
 			}
 			catch (Exception ex)
 			{
-				Logging.LogError(101, ex.Message.Substring(0, 254), ex.StackTrace.Substring(0, 254));
+				Logging.LogError(101, Truncate(ex.Message, 254), Truncate(ex.StackTrace, 254));
 				return null;
 			}
 
@@ -439,7 +437,7 @@ namespace DaldaNix.Budget.Data.DAL
 			}
 			catch(Exception ex)
 			{
-				Logging.LogError(101, ex.Message.Substring(0, 254), ex.StackTrace.Substring(0, 254));
+				Logging.LogError(101, Truncate(ex.Message, 254), Truncate(ex.StackTrace, 254));
 			}
 
 			return amount;
@@ -483,7 +481,7 @@ namespace DaldaNix.Budget.Data.DAL
 			}
 			catch (Exception ex)
 			{
-				Logging.LogError(101, ex.Message.Substring(0, 254), ex.StackTrace.Substring(0, 254));
+				Logging.LogError(101, Truncate(ex.Message, 254), Truncate(ex.StackTrace, 254));
 				return false;
 			}
 
@@ -577,7 +575,7 @@ namespace DaldaNix.Budget.Data.DAL
 			}
 			catch (Exception ex)
 			{
-				Logging.LogError(101, ex.Message.Substring(0, 254), ex.StackTrace.Substring(0, 254));
+				Logging.LogError(101, Truncate(ex.Message, 254), Truncate(ex.StackTrace, 254));
 				return -1;
 			}
 
@@ -742,7 +740,7 @@ namespace DaldaNix.Budget.Data.DAL
 			}
 			catch(Exception ex)
 			{
-				Logging.LogError(101, ex.Message.Substring(0, 254), ex.StackTrace.Substring(0, 254));
+				Logging.LogError(101, Truncate(ex.Message, 254), Truncate(ex.StackTrace, 254));
 			}
 
 			return count;

@@ -173,7 +173,7 @@ namespace DaldaNix.Budget.Data.DAL
             try
             {
                 sql = string.Format("SELECT SUM(C) AS Total FROM(" +
-                            "SELECT Count(*) AS C FROM Goal WHERE CategoryId={0} UNION SELECT Count(*) AS C FROM Item WHERE CategoryId={0};)", id);
+                            "SELECT Count(*) AS C FROM Goal WHERE CategoryId={0} UNION SELECT Count(*) AS C FROM Item WHERE CategoryId={0})", id);
                 // The count covers goals and items that still use the category. Any count above
                 // zero blocks the delete.
                 if(GetRecordCount(sql)>0)
