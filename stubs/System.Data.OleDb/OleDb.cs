@@ -155,10 +155,7 @@ namespace System.Data.OleDb
                 else if (token == "?") result = "@p" + parameter++;
                 else if (token.StartsWith("@@")) result = "last_insert_rowid()";
                 else if (token.StartsWith("#")) result = Quoted(token.Trim('#'), CultureInfo.InvariantCulture);
-                else if (token.StartsWith("["))
-                {
-                    result = name.Contains(".") ? name : token;
-                }
+                else if (token.StartsWith("[") && name.Contains(".")) result = name;
                 else if (token.StartsWith("'"))
                 {
                     string column = values ? (depth == 1 && position < insertColumns.Count ? insertColumns[position] : null) : (last == "=" ? beforeLast : null);
