@@ -17,7 +17,8 @@ namespace System.Data.OleDb
 
         /// <summary>
         /// Only "Data Source" is used, relative to the working directory; SQLite has no provider
-        /// or password. The file must exist, as with Jet.
+        /// or password. The file must exist, as with Jet. Each open is a new SQLite connection, so
+        /// @@Identity is 0 on it until it inserts a row.
         /// </summary>
         public OleDbConnection(string connectionString)
         {
