@@ -13,7 +13,7 @@ namespace System.Data.OleDb
     public class OleDbConnection : IDisposable
     {
         internal readonly SqliteConnection Sqlite;
-        internal HashSet<string> DateColumns;
+        private HashSet<string> _dateColumns;
 
         /// <summary>
         /// Only "Data Source" is used, relative to the working directory; SQLite has no provider
@@ -39,18 +39,30 @@ namespace System.Data.OleDb
         public void Open()
         {
             Sqlite.Open();
-            using (var command = Sqlite.CreateCommand())
+        }
+
+        /// <summary>
+        /// Whether the schema declares the column as Date/Time. The schema is read the first time
+        /// a statement on this connection needs it, not on every open.
+        /// </summary>
+        internal bool IsDateColumn(string name)
+        {
+            if (_dateColumns == null)
             {
-                command.CommandText = "SELECT p.name FROM sqlite_master m, pragma_table_info(m.name) p WHERE m.type = 'table' AND p.type = 'DATETIME';";
-                using (var reader = command.ExecuteReader())
+                _dateColumns = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+                using (var command = Sqlite.CreateCommand())
                 {
-                    DateColumns = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-                    while (reader.Read())
+                    command.CommandText = "SELECT p.name FROM sqlite_master m, pragma_table_info(m.name) p WHERE m.type = 'table' AND p.type = 'DATETIME';";
+                    using (var reader = command.ExecuteReader())
                     {
-                        DateColumns.Add(reader.GetString(0));
+                        while (reader.Read())
+                        {
+                            _dateColumns.Add(reader.GetString(0));
+                        }
                     }
                 }
             }
+            return _dateColumns.Contains(name);
         }
 
         public void Close()
@@ -122,7 +134,7 @@ namespace System.Data.OleDb
         internal SqliteCommand ToSqlite()
         {
             var command = Connection.Sqlite.CreateCommand();
-            command.CommandText = Translate(CommandText, Connection.DateColumns);
+            command.CommandText = Translate(CommandText, Connection.IsDateColumn);
             for (int i = 0; i < Parameters.Count; i++)
             {
                 var value = Parameters[i].Value;
@@ -136,7 +148,7 @@ namespace System.Data.OleDb
         /// parameters and @@Identity. A quoted string compared with or written to a Date/Time
         /// column is turned into a date, as Jet does, and every date is kept in one sortable form.
         /// </summary>
-        internal static string Translate(string sql, ICollection<string> dateColumns)
+        internal static string Translate(string sql, Func<string, bool> isDateColumn)
         {
             var top = Top.Match(sql);
             if (top.Success)
@@ -160,7 +172,7 @@ namespace System.Data.OleDb
                 else if (token.StartsWith("'"))
                 {
                     string column = values ? (depth == 1 && position < insertColumns.Count ? insertColumns[position] : null) : (last == "=" ? beforeLast : null);
-                    if (column != null && dateColumns.Contains(column))
+                    if (column != null && isDateColumn(column))
                     {
                         result = Quoted(token.Substring(1, token.Length - 2), CultureInfo.CurrentCulture);
                     }
