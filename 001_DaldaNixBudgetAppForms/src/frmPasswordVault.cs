@@ -82,6 +82,10 @@ namespace DaldaNix.Budget.App.Forms
                         item.Password = Convert.ToString(row.Cells[3].Value);
                         item.Notes = Convert.ToString(row.Cells[4].Value);
                         newPwdVaultId = _svc.SavePasswordVault(item);
+                        if (newPwdVaultId == -1)
+                        {
+                            throw new Exception("The entry was not saved.");
+                        }
                         // Writing the new id into the hidden column makes the next departure from
                         // this row update the saved entry instead of inserting it a second time.
                         row.Cells[0].Value = newPwdVaultId;
@@ -96,12 +100,16 @@ namespace DaldaNix.Budget.App.Forms
                         item.Site = Convert.ToString(row.Cells[2].Value);
                         item.Password = Convert.ToString(row.Cells[3].Value);
                         item.Notes = Convert.ToString(row.Cells[4].Value);
-                        _svc.SavePasswordVault(item);
+                        if (_svc.SavePasswordVault(item) == -1)
+                        {
+                            throw new Exception("The entry was not saved.");
+                        }
                     }
                 }          
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             } 
             _rowDirty = false;
         }
@@ -139,7 +147,7 @@ namespace DaldaNix.Budget.App.Forms
         {
             DataGridView dtGrd = (DataGridView)sender;  
 
-            if (dtGrd.CurrentRow.Selected == true)
+            if (dtGrd.CurrentRow != null && dtGrd.CurrentRow.Selected == true)
             {
                 btnDelete.Enabled = true;
             }

@@ -44,6 +44,8 @@ namespace DaldaNix.Budget.Tests
             var refusal = Assert.Throws<Exception>(() => service.DeleteAccount(id, false));
             Assert.Contains("Unable to delete account", refusal.Message);
             Assert.True(service.DeleteAccount(unused, false));
+            Assert.True(service.DeleteAccount(service.SaveAccount(new Account { Name = "Old" }), true));
+            Assert.Equal(id, settings.GetUserSettings().DefaultAccountId);
 
             Assert.True(service.DeleteAccount(id, true));
             Assert.Empty(service.GetAllAccounts());

@@ -79,9 +79,9 @@ namespace DaldaNix.Budget.Tests
             Assert.Equal(new[]
             {
                 "Account Name|Income|Expense|Balance",
-                "Checking|$950.00|$484.50|$1,465.50",
+                "Checking|$500.00|$385.50|$1,465.50",
                 "Savings|$100.00|$0.00|$300.00",
-                "Total:|$1,050.00|$484.50|$1,765.50"
+                "Total:|$600.00|$385.50|$1,765.50"
             }, Rows(_reports.GetAccountSummary(Start, End)));
             Assert.Equal(new[] { "Account Name|Income|Expense|Balance", "Total:|$0.00|$0.00|$0.00" }, Rows(_reports.GetAccountSummary(End.AddDays(40), End.AddDays(50))));
         }

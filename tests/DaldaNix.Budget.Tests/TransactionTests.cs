@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using DaldaNix.Budget.Common;
 using DaldaNix.Budget.Core.Services;
@@ -69,6 +70,46 @@ namespace DaldaNix.Budget.Tests
             var reconciled = _service.ReconcileAccount(_account, false);
             Assert.Equal(54.5m, reconciled["Current"]);
             Assert.Equal(54.5m, reconciled["Transactions"]);
+
+            int savings = _accounts.SaveAccount(new Account { Name = "Savings" });
+            shopping.AccountId = savings;
+            shopping.Amount = 50;
+            _service.SaveTransaction(shopping);
+            Assert.Equal(100m, Balance());
+            Assert.Equal(-50m, _accounts.GetAccount(savings).CurrentBalance);
+        }
+
+        [Fact]
+        public void AmountsAndDatesKeepTheirValuesUnderACommaDecimalDayFirstCulture()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var shopping = Entry(BudgetTypes.Purchases, _groceries, 12.25m, false, new DateTime(2026, 3, 5));
+                shopping.Cleared = new DateTime(2026, 3, 7);
+                shopping.BudgetMasterId = _service.SaveTransaction(shopping);
+                Assert.Equal(87.75m, Balance());
+                Assert.Equal(new DateTime(2026, 3, 7), _service.GetTransaction(shopping.BudgetMasterId).Cleared);
+                shopping.Amount = 10.5m;
+                _service.SaveTransaction(shopping);
+                Assert.Equal(89.5m, Balance());
+                Assert.Equal(new[] { 10.5m }, _service.GetTransactionList(_account, new DateTime(2026, 3, 1), new DateTime(2026, 3, 31)).Select(t => t.Amount));
+
+                var goals = new GoalService();
+                Assert.Equal(150.5m, goals.GetGoal(goals.SaveGoal(new Goal { AccountId = _account, CategoryId = _food, Amount = 150.5m })).Amount);
+                var incomes = new AccountIncomeService();
+                var income = incomes.GetAccountIncome(incomes.SaveAccountIncome(new AccountIncome { AccountId = _account, FrequencyId = 3, Name = "Salary", Amount = 1250.75m, NextPayDate = new DateTime(2026, 3, 5) }));
+                Assert.Equal(1250.75m, income.Amount);
+                Assert.Equal(new DateTime(2026, 3, 5), income.NextPayDate);
+                var bills = new BillService();
+                Assert.Equal(40.25m, bills.GetBill(bills.SaveBill(new Bill { Description = "Water", Amount = 40.25m, CategoryID = _food, BudgetTypeID = 1, FrequencyID = 3, StartDate = new DateTime(2026, 3, 5) })).Amount);
+                Assert.Equal(10.5m, _accounts.GetAccount(_accounts.SaveAccount(new Account { Name = "Cash", StartingBalance = 10.5m, CurrentBalance = 10.5m })).CurrentBalance);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
@@ -137,6 +178,10 @@ namespace DaldaNix.Budget.Tests
             Assert.Equal(125m, result.AmountTotal);
             Assert.Equal(125m, result.AmountRemaining);
             Assert.Equal(50m, result.Percent);
+
+            int fun = new CategoryService().SaveCategory(new Category { Description = "Fun" });
+            service.SaveGoal(new Goal { AccountId = _account, CategoryId = fun, Amount = 0 });
+            Assert.Equal(0m, service.GetGoalResults(2026, 3, _account).Single(r => r.CategoryId == fun).Percent);
         }
     }
 }

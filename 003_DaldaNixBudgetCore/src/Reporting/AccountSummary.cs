@@ -37,15 +37,15 @@ namespace DaldaNix.Budget.Core.Reporting
             System.Text.StringBuilder sb = new StringBuilder();
 
             // The dates are formatted invariantly into Access-style #...# literals. The inner join
-            // keeps only accounts with a transaction in the range, but the Income and Expense
-            // subqueries sum over all dates, not just that range.
+            // keeps only accounts with a transaction in the range, and the Income and Expense
+            // subqueries sum over that range too.
             query = string.Format(@"SELECT      
                                     Account.AccountID,
                                     Account.Name,
                                     (SELECT SUM(BudgetMaster.Amount) AS Income
-                                    FROM BudgetMaster WHERE AccountID = Account.AccountID AND BudgetMaster.Credit = true ) AS Income,
+                                    FROM BudgetMaster WHERE AccountID = Account.AccountID AND BudgetMaster.Credit = true AND ([BudgetMaster.Date] BETWEEN (#{0}#) AND (#{1}#)) ) AS Income,
                                     (SELECT SUM(BudgetMaster.Amount) AS Income
-                                    FROM BudgetMaster WHERE AccountID = Account.AccountID AND BudgetMaster.Credit = false ) AS Expense,
+                                    FROM BudgetMaster WHERE AccountID = Account.AccountID AND BudgetMaster.Credit = false AND ([BudgetMaster.Date] BETWEEN (#{0}#) AND (#{1}#)) ) AS Expense,
                                     Account.CurrentBalance
                                 FROM      Account INNER JOIN
                                     BudgetMaster ON Account.AccountId = BudgetMaster.AccountId

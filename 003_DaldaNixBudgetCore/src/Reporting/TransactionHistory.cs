@@ -40,8 +40,8 @@ namespace DaldaNix.Budget.Core.Reporting
 
             System.Text.StringBuilder sb = new StringBuilder();
 
-            // Any exception below is swallowed and the method returns null, so callers must handle
-            // a null result.
+            // Any exception below is logged and the method returns null, so callers must handle a
+            // null result.
             try
             {
                 
@@ -121,7 +121,7 @@ namespace DaldaNix.Budget.Core.Reporting
             }
             catch (Exception ex)
             {
-                string s = ex.Message;
+                DaldaNix.Budget.Data.Utilities.Logging.LogError(101, ex.Message.Substring(0, Math.Min(254, ex.Message.Length)), ex.StackTrace.Substring(0, Math.Min(254, ex.StackTrace.Length)));
             }
             return null;
             

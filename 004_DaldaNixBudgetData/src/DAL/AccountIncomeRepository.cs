@@ -3,6 +3,7 @@ namespace DaldaNix.Budget.Data.DAL
     using DaldaNix.Budget.Common;
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.Linq;
 
     public class AccountIncomeRepository : Base
@@ -161,7 +162,7 @@ namespace DaldaNix.Budget.Data.DAL
 
         private string BuildUpdateQuery(AccountIncome item)
         {
-            string query = string.Format("UPDATE AccountIncome SET Name='{0}', FrequencyId={1}, Amount={2}, NextPayDate='{3}' WHERE AccountIncomeId={4};",
+            string query = string.Format(CultureInfo.InvariantCulture, "UPDATE AccountIncome SET Name='{0}', FrequencyId={1}, Amount={2}, NextPayDate=#{3}# WHERE AccountIncomeId={4};",
                                             EscapeSql(item.Name), item.FrequencyId, item.Amount, item.NextPayDate, item.AccountIncomeId);
 
             return query;
@@ -169,7 +170,7 @@ namespace DaldaNix.Budget.Data.DAL
 
         private string BuildInsertQuery(AccountIncome item)
         {
-            string query = string.Format("INSERT INTO AccountIncome (FrequencyId, AccountId, Name, Amount, NextPayDate) VALUES ({0}, {1}, '{2}', {3}, '{4}');",
+            string query = string.Format(CultureInfo.InvariantCulture, "INSERT INTO AccountIncome (FrequencyId, AccountId, Name, Amount, NextPayDate) VALUES ({0}, {1}, '{2}', {3}, #{4}#);",
                                             item.FrequencyId, item.AccountId, EscapeSql(item.Name), item.Amount, item.NextPayDate);
 
             return query;
@@ -181,9 +182,7 @@ namespace DaldaNix.Budget.Data.DAL
             {
                 string query = string.Format("DELETE FROM AccountIncome WHERE AccountIncomeId={0};", id);
 
-                ExecuteNonQuery(query);
-
-                return true;
+                return ExecuteNonQuery(query) >= 0;
             }
             catch (Exception ex)
             {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
+using System.Globalization;
 using System.Data.OleDb;
 using DaldaNix.Budget.Common;
 using DaldaNix.Budget.Data.Utilities;
@@ -217,7 +218,7 @@ namespace DaldaNix.Budget.Data.DAL
 				balance = GetAccount(accountID).CurrentBalance + amount;
 
 				//Save
-				query = string.Format("UPDATE Account SET CurrentBalance={0} WHERE AccountID={1};", balance, accountID);
+				query = string.Format(CultureInfo.InvariantCulture, "UPDATE Account SET CurrentBalance={0} WHERE AccountID={1};", balance, accountID);
 				ExecuteNonQuery(query);
 			}
 			catch (Exception ex)
@@ -236,7 +237,7 @@ namespace DaldaNix.Budget.Data.DAL
 		/// <returns>Update query</returns>
 		private string BuildUpdateQuery(Account item)
 		{
-			string query = string.Format("UPDATE Account SET Name='{0}', StartingBalance={1}, CurrentBalance={2} WHERE AccountId={3};", (item.Name ?? string.Empty).Replace("'", "''"), item.StartingBalance, item.CurrentBalance, item.AccountId);
+			string query = string.Format(CultureInfo.InvariantCulture, "UPDATE Account SET Name='{0}', StartingBalance={1}, CurrentBalance={2} WHERE AccountId={3};", (item.Name ?? string.Empty).Replace("'", "''"), item.StartingBalance, item.CurrentBalance, item.AccountId);
 
 			return query;
 		}
@@ -248,7 +249,7 @@ namespace DaldaNix.Budget.Data.DAL
 		/// <returns>Insert query</returns>
 		private string BuildInsertQuery(Account item)
 		{
-			string query = string.Format("INSERT INTO Account (Name, StartingBalance, CurrentBalance) VALUES ('{0}', {1}, {2});", (item.Name ?? string.Empty).Replace("'", "''"), item.StartingBalance, item.CurrentBalance);
+			string query = string.Format(CultureInfo.InvariantCulture, "INSERT INTO Account (Name, StartingBalance, CurrentBalance) VALUES ('{0}', {1}, {2});", (item.Name ?? string.Empty).Replace("'", "''"), item.StartingBalance, item.CurrentBalance);
 
 			return query;
 		}
@@ -299,7 +300,7 @@ namespace DaldaNix.Budget.Data.DAL
 					ExecuteNonQuery(string.Format("DELETE FROM Account WHERE AccountId={0};", id));
 
 					//Remove the Account from settings
-					ExecuteNonQuery(string.Format("UPDATE Settings SET DefaultAccountId=0;"));
+					ExecuteNonQuery(string.Format("UPDATE Settings SET DefaultAccountId=0 WHERE DefaultAccountId={0};", id));
 				}
 			}
 			catch (Exception ex)

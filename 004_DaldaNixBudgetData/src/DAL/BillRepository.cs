@@ -3,6 +3,7 @@ namespace DaldaNix.Budget.Data.DAL
     using DaldaNix.Budget.Common;
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.Linq;
 
     public class BillRepository : Base
@@ -152,7 +153,7 @@ namespace DaldaNix.Budget.Data.DAL
 
         private string BuildUpdateQuery(Bill item)
         {
-            string query = string.Format("UPDATE Bill SET Description='{0}', Amount={1}, CategoryID={2}, BudgetTypeID={3}, FrequencyID={4}, StartDate='{5}'  WHERE BillID={6};",
+            string query = string.Format(CultureInfo.InvariantCulture, "UPDATE Bill SET Description='{0}', Amount={1}, CategoryID={2}, BudgetTypeID={3}, FrequencyID={4}, StartDate=#{5}#  WHERE BillID={6};",
                                             EscapeSql(item.Description), item.Amount, item.CategoryID, item.BudgetTypeID, item.FrequencyID, item.StartDate, item.BillID);
 
             return query;
@@ -160,7 +161,7 @@ namespace DaldaNix.Budget.Data.DAL
 
         private string BuildInsertQuery(Bill item)
         {
-            string query = string.Format("INSERT INTO Bill (Description, Amount, CategoryID, BudgetTypeID, FrequencyID, StartDate) VALUES ('{0}', {1}, {2}, {3}, {4}, '{5}');",
+            string query = string.Format(CultureInfo.InvariantCulture, "INSERT INTO Bill (Description, Amount, CategoryID, BudgetTypeID, FrequencyID, StartDate) VALUES ('{0}', {1}, {2}, {3}, {4}, #{5}#);",
                                             EscapeSql(item.Description), item.Amount, item.CategoryID, item.BudgetTypeID, item.FrequencyID, item.StartDate);
 
             return query;
@@ -179,9 +180,7 @@ namespace DaldaNix.Budget.Data.DAL
             {
                 string query = string.Format("DELETE FROM Bill WHERE BillId={0};", id);
 
-                ExecuteNonQuery(query);
-
-                return true;
+                return ExecuteNonQuery(query) >= 0;
             }
             catch (Exception ex)
             {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
+using System.Globalization;
 using System.Data.OleDb;
 using DaldaNix.Budget.Common;
 using static DaldaNix.Budget.Common.Enums;
@@ -362,9 +363,9 @@ namespace DaldaNix.Budget.Data.DAL
 		{
 			List<BudgetMaster> list = new List<BudgetMaster>();
 			BudgetMaster item = null;
-			// The dates go into Jet #...# literals through the current culture's
-			// DateTime.ToString, and BETWEEN includes both ends.
-			string query = string.Format("SELECT * FROM BudgetMaster WHERE AccountID={0} AND Date BETWEEN #{1}# AND #{2}# ORDER BY Date DESC;", accountID, startDate, endDate);
+			// The dates are formatted invariantly into Jet #...# literals, and BETWEEN includes both
+			// ends.
+			string query = string.Format("SELECT * FROM BudgetMaster WHERE AccountID={0} AND Date BETWEEN #{1}# AND #{2}# ORDER BY Date DESC;", accountID, startDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), endDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
 			DataTableReader reader = null;
 			DateTime cleared;
 
@@ -471,7 +472,10 @@ namespace DaldaNix.Budget.Data.DAL
 				}
 
 				//Delete the transaction
-				ExecuteNonQuery(string.Format("DELETE FROM BudgetMaster WHERE BudgetMasterID={0};", id));
+				if (ExecuteNonQuery(string.Format("DELETE FROM BudgetMaster WHERE BudgetMasterID={0};", id)) < 0)
+				{
+					return false;
+				}
 
 				//Update the Account current balance
 				_accountRepository = new AccountRepository(_authCode);
@@ -500,6 +504,7 @@ namespace DaldaNix.Budget.Data.DAL
 			string query		= string.Empty;
 			int id				= -1;
 			decimal amount		= 0.00M;
+			decimal oldAccountAmount = 0.00M;
 			BudgetMaster oldItem = null;
 
 			try
@@ -558,19 +563,30 @@ namespace DaldaNix.Budget.Data.DAL
 							amount = (item.Amount + oldItem.Amount) * -1;
 						}
 					}
+
+					// A transaction moved to another account gives its old effect back to the old
+					// account, and the new account takes the new effect in full.
+					if (item.AccountId != oldItem.AccountId)
+					{
+						oldAccountAmount = oldItem.Credit ? oldItem.Amount * -1 : oldItem.Amount;
+						amount -= oldAccountAmount;
+					}
 				}
 				// The balance changes only after the save succeeds, so a failed save leaves the
 				// balance untouched.
 				id = ExecuteScaler(query);
 
 				//If the amount has been changed, then update the Account current balance
-				if (amount != 0)
+				if (amount != 0 && id != -1)
 				{
 					//Update the Account current balance
 					_accountRepository = new AccountRepository(_authCode);
-					// The new item's AccountId is used, so moving a transaction to another account
-					// applies the whole difference to the new account.
 					_accountRepository.UpdateCurrentBalance(item.AccountId, amount);
+				}
+				if (oldAccountAmount != 0 && id != -1)
+				{
+					_accountRepository = new AccountRepository(_authCode);
+					_accountRepository.UpdateCurrentBalance(oldItem.AccountId, oldAccountAmount);
 				}
 			}
 			catch (Exception ex)
@@ -596,12 +612,12 @@ namespace DaldaNix.Budget.Data.DAL
 			// column.
 			if (DateTime.TryParse(item.Cleared.ToString(), out cleared))
 			{
-				// Only the date part is kept and written as M/d/yyyy, the month-first order Jet
-				// expects.
-				clearedValue = "'" + cleared.ToString("M/d/yyyy") + "'";
+				// Only the date part is kept and written as a #M/d/yyyy# literal, which Jet always
+				// reads month first.
+				clearedValue = "#" + cleared.ToString("M/d/yyyy", CultureInfo.InvariantCulture) + "#";
 			}
 
-			string query = string.Format("UPDATE BudgetMaster SET " +
+			string query = string.Format(CultureInfo.InvariantCulture, "UPDATE BudgetMaster SET " +
 											"[Year]={0}, " +
 											"[Month]={1}, " +
 											"[AccountId]={2}, " +
@@ -610,7 +626,7 @@ namespace DaldaNix.Budget.Data.DAL
 											"[Amount]={5}, " +
 											"[Credit]={6}, " +
 											"[Cleared]={7}, " +
-											"[Date]='{8}', " +
+											"[Date]=#{8}#, " +
 											"[CheckNumber]={9}, " +
 											"[BillID]={10}, " +
 											"[Notes]='{11}' " +
@@ -646,12 +662,12 @@ namespace DaldaNix.Budget.Data.DAL
 
 			if(DateTime.TryParse(item.Cleared.ToString(), out cleared))
 			{
-				clearedValue = "'" + cleared.ToString("M/d/yyyy") + "'";
+				clearedValue = "#" + cleared.ToString("M/d/yyyy", CultureInfo.InvariantCulture) + "#";
 			}
 
 			// Text values have single quotes doubled; the numbers, the bool and the date are put
-			// in through their default ToString.
-			string query = string.Format("INSERT INTO BudgetMaster ([Year], [Month], [AccountId], [BudgetTypeId], [ItemId], [Amount], [Credit], [Cleared], [Date], [CheckNumber], [BillID], [Notes]) VALUES ({0}, {1}, {2}, {3}, {4}, {5}, {6}, {7}, '{8}', {9}, {10}, '{11}');", 
+			// in through the invariant culture, the date as a #...# literal.
+			string query = string.Format(CultureInfo.InvariantCulture, "INSERT INTO BudgetMaster ([Year], [Month], [AccountId], [BudgetTypeId], [ItemId], [Amount], [Credit], [Cleared], [Date], [CheckNumber], [BillID], [Notes]) VALUES ({0}, {1}, {2}, {3}, {4}, {5}, {6}, {7}, #{8}#, {9}, {10}, '{11}');", 
 										item.Year, item.Month, item.AccountId, item.BudgetTypeId, item.ItemId, item.Amount, item.Credit, clearedValue, item.Date, item.CheckNumber, item.BillID, (item.Note ?? string.Empty).Replace("'", "''"));
 
 			return query;
@@ -707,7 +723,7 @@ namespace DaldaNix.Budget.Data.DAL
 				query = string.Empty;
 				// This overwrites the stored balance with the recomputed value, which also clears
 				// any drift left by earlier increments.
-				query = string.Format("UPDATE Account SET CurrentBalance={0} WHERE AccountID={1};", balance, accountID);
+				query = string.Format(CultureInfo.InvariantCulture, "UPDATE Account SET CurrentBalance={0} WHERE AccountID={1};", balance, accountID);
 				ExecuteNonQuery(query);
 			}
 

@@ -180,9 +180,7 @@ namespace DaldaNix.Budget.Data.DAL
                 {
                     throw new Exception("Unable to delete category.  Goal/Item(s) using this category must be reassigned.");
                 }
-                ExecuteNonQuery( string.Format("DELETE FROM Category WHERE CategoryId={0};", id));                
-                // This returns true whatever ExecuteNonQuery reports, including -1.
-                return true;
+                return ExecuteNonQuery(string.Format("DELETE FROM Category WHERE CategoryId={0};", id)) >= 0;
             }
             catch (Exception ex)
             {
@@ -220,13 +218,11 @@ namespace DaldaNix.Budget.Data.DAL
                 }
 
                 //finally delete the old category
-                DeleteCategory(categoryFromId);
-                // DeleteCategory's result is not checked, so true can come back even if the old
-                // category remains.
-                return true;
+                return DeleteCategory(categoryFromId);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Utilities.Logging.LogError(101, Truncate(ex.Message, 254), Truncate(ex.StackTrace, 254));
             }
             // Any error returns false. Steps already done stay applied, because the calls share no
             // transaction.

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using DaldaNix.Budget.Common;
@@ -196,14 +197,14 @@ namespace DaldaNix.Budget.Data.DAL
         }
         private string BuildUpdateQuery(Goal item)
         {
-            string query = string.Format("UPDATE Goal SET AccountId={0}, CategoryId={1}, Amount={2} WHERE GoalId={3};",
+            string query = string.Format(CultureInfo.InvariantCulture, "UPDATE Goal SET AccountId={0}, CategoryId={1}, Amount={2} WHERE GoalId={3};",
                 item.AccountId, item.CategoryId, item.Amount, item.GoalId);
 
             return query;
         }
         private string BuildInsertQuery(Goal item)
         {
-            string query = string.Format("INSERT INTO Goal (AccountId, CategoryId, Amount) VALUES ('{0}', {1}, {2});",
+            string query = string.Format(CultureInfo.InvariantCulture, "INSERT INTO Goal (AccountId, CategoryId, Amount) VALUES ('{0}', {1}, {2});",
                 item.AccountId, item.CategoryId, item.Amount);
 
             return query;
@@ -260,7 +261,7 @@ namespace DaldaNix.Budget.Data.DAL
                     item.CategoryName = _categoryRepository.GetCategory(goal.CategoryId).Description;
                     item.AmountGoal = goal.Amount;
                     item.AmountTotal = GetGoalAmountTotal(year, month, accountId, goal.CategoryId);
-                    item.Percent = item.AmountTotal / item.AmountGoal * 100;
+                    item.Percent = item.AmountGoal == 0 ? 0 : item.AmountTotal / item.AmountGoal * 100;
                     item.AmountRemaining = item.AmountGoal - item.AmountTotal;
 
                     items.Add(item);
@@ -307,7 +308,7 @@ namespace DaldaNix.Budget.Data.DAL
                                        "    bm.Year, " +
                                        "    bm.Month, " +
                                        "    bm.Credit " +
-                                       "UNION " +
+                                       "UNION ALL " +
                                        "SELECT " +
                                        "    b.CategoryId, " +
                                        "    bm.AccountId, " +

@@ -258,9 +258,7 @@ namespace DaldaNix.Budget.Data.DAL
 
                 query = string.Format("DELETE FROM Item WHERE ItemId={0};", itemId);
 
-                ExecuteNonQuery(query);
-
-                return true;
+                return ExecuteNonQuery(query) >= 0;
             }
             catch (Exception ex)
             {
@@ -284,8 +282,9 @@ namespace DaldaNix.Budget.Data.DAL
 
                 return true;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Utilities.Logging.LogError(101, ex.Message.Substring(0, Math.Min(254, ex.Message.Length)), ex.StackTrace.Substring(0, Math.Min(254, ex.StackTrace.Length)));
             }
 
             return false;

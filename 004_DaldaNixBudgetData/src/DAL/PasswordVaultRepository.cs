@@ -199,9 +199,7 @@ namespace DaldaNix.Budget.Data.DAL
             try
             {
                 query = string.Format("DELETE FROM PasswordVault WHERE PasswordVaultId={0};", id);
-                ExecuteNonQuery(query);
-
-                return true;
+                return ExecuteNonQuery(query) >= 0;
             }
             catch (Exception ex)
             {

@@ -23,6 +23,7 @@ namespace DaldaNix.Budget.Data.Utilities
 		private static string _conn = string.Empty;
 		private static System.Data.OleDb.OleDbCommand _cmd = null;
 		protected static System.Data.OleDb.OleDbConnection _db1 = null;
+		private static bool _loggingFailure = false;
 
 		#endregion
 
@@ -132,9 +133,14 @@ namespace DaldaNix.Budget.Data.Utilities
 			}
 			catch (Exception ex)
 			{
-				// This calls LogError from inside the logging path and runs the same Substring(0,
-				// 254), but the empty catch in LogError stops it from recursing without end.
-				LogError(101, ex.Message.Substring(0, 254), ex.StackTrace.Substring(0, 254));
+				// The failed insert's own error is logged once; if that insert fails too, it is
+				// not logged again, so LogError never calls itself without end.
+				if (!_loggingFailure)
+				{
+					_loggingFailure = true;
+					LogError(101, Truncate(ex.Message, 254), Truncate(ex.StackTrace, 254));
+					_loggingFailure = false;
+				}
 			}
 			finally
 			{
