@@ -1,6 +1,6 @@
 // Stand-in for Jet's OLE DB provider (System.Data.OleDb), which does not exist on these machines.
 // It hands the data layer's Jet SQL to SQLite through Microsoft.Data.Sqlite: Budget.mdb is a
-// SQLite file made from 004_DaldaNixBudgetData/Budget.sql. Only the members the data layer calls.
+// SQLite file made from DaldaNix.Budget.Data/Budget.sql. Only the members the data layer calls.
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Globalization;
