@@ -124,9 +124,9 @@ namespace DaldaNix.Budget.App.Forms
             int currentRowIndex = -1;
             int currentRowID = -1;
 
-            DialogResult ls_Msg = MessageBox.Show("Are you sure you want to\ndelete this row?", "Delete Row", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
+            DialogResult answer = MessageBox.Show("Are you sure you want to\ndelete this row?", "Delete Row", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
 
-            if (ls_Msg == DialogResult.Yes)
+            if (answer == DialogResult.Yes)
             {
                 currentRowIndex = gvPwdVault.SelectedRows[0].Index;
                 // A row with no id has nothing stored to delete, but the grid is still reloaded.

@@ -19,7 +19,7 @@ namespace DaldaNix.Budget.Common
         private DateTime? _cleared;
         private DateTime _date;
         private int _checkNumber;
-        private int _budgetId;
+        private int _billId;
         private string _note;
 
         public int BudgetMasterId
@@ -88,8 +88,8 @@ namespace DaldaNix.Budget.Common
         }
         public int BillID
         {
-            get { return _budgetId; }
-            set { _budgetId = value; }
+            get { return _billId; }
+            set { _billId = value; }
         }
         public string Note
         {
