@@ -109,8 +109,7 @@ namespace DaldaNix.Budget.Data
             {
                 _cmd = _db.CreateCommand();
                 _cmd.CommandText = query;
-                var id = _cmd.ExecuteNonQuery();
-                return id;
+                return _cmd.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
@@ -136,7 +135,7 @@ namespace DaldaNix.Budget.Data
             try
             {
                 _cmd = _db.CreateCommand();
-                _cmd.CommandText = string.Format("{0}",query);
+                _cmd.CommandText = query;
                 AddParameters(parameters);
                 _cmd.ExecuteNonQuery();
                 // The insert's parameters are cleared because the identity query takes none.
@@ -144,8 +143,7 @@ namespace DaldaNix.Budget.Data
                 _cmd.CommandText = "SELECT @@Identity";
                 // The identity query runs on the same open connection as the insert, so it must
                 // come before DBClose in the finally block.
-                var id=(int)_cmd.ExecuteScalar();
-                return id;
+                return (int)_cmd.ExecuteScalar();
             }
             catch (Exception ex)
             {

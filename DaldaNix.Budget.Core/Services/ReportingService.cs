@@ -14,10 +14,7 @@ namespace DaldaNix.Budget.Core.Services
         private NetWorth _reportingNetWorth = new NetWorth();
         private SpendingSummary _spendingSummary = new SpendingSummary();
         private AccountSummary _accountSummary = new AccountSummary();
-        /// <summary>
-        /// Fully qualified so it resolves to Reporting.TransactionHistory.
-        /// </summary>
-        private Reporting.TransactionHistory _transactionHistory = new Reporting.TransactionHistory();
+        private TransactionHistory _transactionHistory = new TransactionHistory();
 
         public ReportingService() {}
 

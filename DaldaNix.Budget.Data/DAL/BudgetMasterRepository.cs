@@ -74,7 +74,7 @@ namespace DaldaNix.Budget.Data.DAL
 					// stays unset instead of throwing on a cast.
 					if(DateTime.TryParse(reader["Cleared"].ToString(), out cleared))
 					{
-						item.Cleared		= (DateTime?)cleared;
+						item.Cleared		= cleared;
 					}
 					item.Date			= (DateTime)reader["Date"];
 					item.CheckNumber	= (int)reader["CheckNumber"];
@@ -720,7 +720,6 @@ namespace DaldaNix.Budget.Data.DAL
 			string query;
 			if (updateBalance)
 			{
-				query = string.Empty;
 				// This overwrites the stored balance with the recomputed value, which also clears
 				// any drift left by earlier increments.
 				query = string.Format(CultureInfo.InvariantCulture, "UPDATE Account SET CurrentBalance={0} WHERE AccountID={1};", balance, accountID);

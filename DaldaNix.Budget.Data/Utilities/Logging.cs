@@ -127,9 +127,7 @@ namespace DaldaNix.Budget.Data.Utilities
 				//Execute query
 				_cmd				= _db1.CreateCommand();
 				_cmd.CommandText	= query;
-				int numRA			= _cmd.ExecuteNonQuery();
-
-				return numRA;
+				return _cmd.ExecuteNonQuery();
 			}
 			catch (Exception ex)
 			{
