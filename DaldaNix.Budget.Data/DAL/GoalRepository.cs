@@ -358,9 +358,5 @@ namespace DaldaNix.Budget.Data.DAL
 
             return 0.00m;
         }
-        private static string Truncate(string value, int length)
-        {
-            return (value != null && value.Length > length) ? value.Substring(0, length) : value;
-        }
     }//class
 }//namespace

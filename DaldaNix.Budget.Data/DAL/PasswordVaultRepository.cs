@@ -215,9 +215,5 @@ namespace DaldaNix.Budget.Data.DAL
         {
             return value == null ? null : value.Replace("'", "''");
         }
-        private static string Truncate(string value, int length)
-        {
-            return (value != null && value.Length > length) ? value.Substring(0, length) : value;
-        }
     }//class
 }//namespace

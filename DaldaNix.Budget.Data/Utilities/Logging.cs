@@ -13,11 +13,11 @@ namespace DaldaNix.Budget.Data.Utilities
 
 		private string MODULE = "DATA.DAL.UTILITIES.LOGGING";
 		private string _dbSource = string.Empty;
-		private const string DBNAME = "Budget.mdb";
 		/// <summary>
 		/// The file name has no directory, so it is resolved against the process's working
 		/// directory.
 		/// </summary>
+		private const string DBNAME = "Budget.mdb";
 		private const string DBPWD = "DATABASE_PASSWORD_PLACEHOLDER";
 		private const int TIMEOUT = 5000;
 		private static string _conn = string.Empty;
